@@ -278,6 +278,7 @@ using UnityEngine;
 		
 		void OnGoClick()
 		{
+			WheelGo();
 		}
 		
 		private WheelWin rez = WheelWin.bonus;

@@ -178,6 +178,11 @@ public class LobbyHudHandler : MonoBehaviour
 		WindowManager.show_window(EGameWindow.wnd_help);
 	}
 
+	public void on_button_wheel()
+	{
+		WindowManager.show_window(EGameWindow.wnd_wheel_fortune);
+	}
+
     void OnDestroy()
     {
         Player.onPlayerExperienceChanged -= OnPlayerExperienceChanged;
