@@ -56,10 +56,8 @@ namespace UnityEngine
             foreach (string key in loaded.Where(kv => ReferenceEquals(kv.Value, asset)).Select(kv => kv.Key).ToArray()) loaded.Remove(key);
         }
 
-        public static void UnloadUnusedAssets()
-        {
-            foreach (string key in loaded.Where(kv => kv.Value == null).Select(kv => kv.Key).ToArray()) loaded.Remove(key);
-        }
+        /// <summary>The next Load reads the file anew; objects still held stay as they are.</summary>
+        public static void UnloadUnusedAssets() { loaded.Clear(); }
     }
 
     /// <summary>Reads local paths and file:// URLs; an error when there is nothing there.</summary>
