@@ -1,5 +1,6 @@
-// Stand-in for the NGUI toolkit's tweens: UITweener, TweenScale, TweenPosition, TweenRotation,
-// TweenAlpha, TweenValue and TweenValueInt. They run over the engine's frames and call back by name.
+// Stand-in for the NGUI toolkit's tweens: UITweener, TweenScale, TweenPosition and TweenRotation (on
+// their base TweenVector), TweenAlpha, TweenValue and TweenValueInt. They run over the engine's frames
+// and call back by name.
 using System;
 using UnityEngine;
 
@@ -39,47 +40,39 @@ public abstract class UITweener : MonoBehaviour
     }
 }
 
-public class TweenScale : UITweener
+/// <summary>Moves a Vector3 of the transform from from to to.</summary>
+public abstract class TweenVector : UITweener
 {
     public Vector3 from, to;
-    protected override void Sample(float f) { transform.localScale = Vector3.Lerp(from, to, f); }
+    protected abstract Vector3 value { get; set; }
+    protected override void Sample(float f) { value = Vector3.Lerp(from, to, f); }
 
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+    protected static T Begin<T>(GameObject go, float duration, Vector3 to) where T : TweenVector
     {
-        TweenScale tween = Begin<TweenScale>(go, duration);
-        tween.from = go.transform.localScale;
-        tween.to = scale;
+        T tween = Begin<T>(go, duration);
+        tween.from = tween.value;
+        tween.to = to;
         return tween;
     }
 }
 
-public class TweenPosition : UITweener
+public class TweenScale : TweenVector
 {
-    public Vector3 from, to;
-    protected override void Sample(float f) { transform.localPosition = Vector3.Lerp(from, to, f); }
+    protected override Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale) { return Begin<TweenScale>(go, duration, scale); }
+}
 
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 position)
-    {
-        TweenPosition tween = Begin<TweenPosition>(go, duration);
-        tween.from = go.transform.localPosition;
-        tween.to = position;
-        return tween;
-    }
+public class TweenPosition : TweenVector
+{
+    protected override Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 position) { return Begin<TweenPosition>(go, duration, position); }
 }
 
 /// <summary>Turns between two sets of Euler angles.</summary>
-public class TweenRotation : UITweener
+public class TweenRotation : TweenVector
 {
-    public Vector3 from, to;
-    protected override void Sample(float f) { transform.localEulerAngles = Vector3.Lerp(from, to, f); }
-
-    public static TweenRotation Begin(GameObject go, float duration, Quaternion rotation)
-    {
-        TweenRotation tween = Begin<TweenRotation>(go, duration);
-        tween.from = go.transform.localEulerAngles;
-        tween.to = rotation.eulerAngles;
-        return tween;
-    }
+    protected override Vector3 value { get { return transform.localEulerAngles; } set { transform.localEulerAngles = value; } }
+    public static TweenRotation Begin(GameObject go, float duration, Quaternion rotation) { return Begin<TweenRotation>(go, duration, rotation.eulerAngles); }
 }
 
 /// <summary>Fades the widgets of the object.</summary>
