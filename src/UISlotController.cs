@@ -44,9 +44,6 @@ public class UISlotController : MonoBehaviour
 
     private void Start()
     {
-        isPlaying = false;
-        UIAutoSpinButton.AutoMode = false;
-
         model = new SlotModel();
         model.checkExtra(EExtraMarkType.scatter, World.player.get_extra_scatter_count());
         model.checkExtra(EExtraMarkType.wild, World.player.get_extra_wild_count());

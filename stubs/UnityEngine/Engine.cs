@@ -178,7 +178,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
-    public enum KeyCode { Escape, Return, Space }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -257,7 +257,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
         public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
-        public static void SetString(string key, string value) { Values[key] = value; }
         public static void Save() { File.WriteAllLines(FilePath, Values.Select(kv => kv.Key + "=" + kv.Value)); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }

@@ -114,8 +114,6 @@ namespace UnityEngine
             return c;
         }
 
-        public GameObject gameObject { get { return this; } }
-        public bool active { get { return activeInHierarchy; } }
         public bool activeInHierarchy
         {
             get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -147,7 +145,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
@@ -178,8 +175,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-        public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         internal bool awoken, started, enabledSelf = true;
         /// <summary>A line for the host's show command; null where there is nothing to show.</summary>
         internal virtual string Describe() { return null; }
