@@ -77,7 +77,9 @@ public class SlotTests
         Assert.Equal(9, reels[1].marks[2]);
         Assert.Equal(10, reels[0].marks[6]);
         Game.Click("btn_spin");
-        Engine.Run(2.4f);
+        Game.Click("btn_spin");
+        Engine.Run(0.7f);
+        Assert.False(UISlotController.isPlaying);
         Assert.Equal(0, World.player.get_extra_scatter_count());
         Assert.Equal(0, reels[0].marks[6]);
         Assert.Equal(9, reels[1].marks[2]);
