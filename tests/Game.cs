@@ -67,6 +67,11 @@ static class Game
         return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
     }
 
+    public static void Set(object o, string name, object value)
+    {
+        o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+    }
+
     static void SetStatic(Type type, string name, object value)
     {
         type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);

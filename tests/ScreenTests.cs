@@ -119,9 +119,7 @@ public class ScreenTests
         Assert.False(Game.Shown("wnd_help"));
         Assert.Equal(1, Game.Count("[applovin] interstitial shown"));
 
-        ScreenManager manager = Game.Get<ScreenManager>("UI Root");
-        typeof(ScreenManager).GetField("current_screen", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(manager, lobby.AddComponent<LockedScreen>());
+        Game.Set(Game.Get<ScreenManager>("UI Root"), "current_screen", lobby.AddComponent<LockedScreen>());
         ScreenManager.load_screen(EScreen.lobby, true);
         Assert.Same(lobby, ScreenManager.get_current_screen_object());
         ScreenManager.load_screen(EScreen.lobby);

@@ -12,11 +12,6 @@ public class WheelTests
         return Game.Get<GUIWheelOfFortuneHandler>("wnd_wheel_fortune");
     }
 
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-    }
-
     [Fact]
     public void PushTurnsTheWheelOntoTheDrawnPrizeThenShowsAndCreditsIt()
     {
@@ -68,8 +63,8 @@ public class WheelTests
             Dictionary<WheelWin, int> prizes = (Dictionary<WheelWin, int>)Game.Field(wheel, "win_dic");
             prizes[WheelWin.treasury] = 500;
             prizes[WheelWin.magic_box] = i == 5 ? 10 : 100;
-            Set(wheel, "m_ext_win", i == 5 ? WheelWinExt.extra_pack : WheelWinExt.discount);
-            Set(wheel, "rez", (WheelWin)System.Math.Min(i, 5));
+            Game.Set(wheel, "m_ext_win", i == 5 ? WheelWinExt.extra_pack : WheelWinExt.discount);
+            Game.Set(wheel, "rez", (WheelWin)System.Math.Min(i, 5));
             wheel.GetType().GetMethod("ShowResult", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(wheel, null);
             Assert.Equal(shown[i], Game.Text("wnd_win_wheel_fortune/text"));
 
