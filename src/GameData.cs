@@ -146,7 +146,7 @@ public class GameData
     {
 		// num is capped at 6, the last step in the table.
 		if (num > 6) num = 6;
-        return (float)(m_bet_steps[num] * num);
+        return min_bet(level) * m_bet_steps[num];
     }
 
     public static float next_bet(float bet, int level)

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class ResourcesDownloader : MonoBehaviour {
 	/// <summary>
 	/// Keyed by resource name. An entry exists from the first request on, with a null resource
-	/// until loading succeeds.
+	/// until loading succeeds; a load that fails removes it.
 	/// </summary>
 	private static Dictionary<string,ResourceInfo> cache=new Dictionary<string,ResourceInfo>();
 	public static object GetFromCache(string res_name){
@@ -19,8 +19,8 @@ public class ResourcesDownloader : MonoBehaviour {
 		return null;
 	}
 	/// <summary>
-	/// The callback receives the loaded object as sender. An empty name returns without ever
-	/// calling it.
+	/// The callback receives the loaded object as sender, or null once the load has failed. An
+	/// empty name returns without ever calling it.
 	/// </summary>
 	public static void Download(string res_name, EResourceType res_type, EventHandler callback){
 		if(res_name==string.Empty) return;
@@ -75,9 +75,8 @@ public class ResourcesDownloader : MonoBehaviour {
 				resInfo.recource=Resources.Load("Music/"+resInfo.name, typeof(AudioClip)) as AudioClip;
 				break;
 		}
-		// Runs even when Resources.Load found nothing, so callbacks can get a null sender before
-		// the bundle attempt.
-		resInfo.Notify();
+		// When Resources.Load found nothing, callbacks wait for the bundle attempt.
+		if(resInfo.recource!=null) resInfo.Notify();
 	}
 	public void StartDownload(ResourceInfo resInfo){
 		StartCoroutine(LoadResource(resInfo));
@@ -108,7 +107,10 @@ public class ResourcesDownloader : MonoBehaviour {
 		} 
 		else {
 			Debug.Log("Error load bundle - " + w.error + "  " + resInfo.type);
+			resInfo.Notify();
 		}
+		// A failed load leaves no entry behind, so the next Download for this name tries again.
+		if(resInfo.recource==null) cache.Remove(resInfo.name);
 		if(w!=null) w.Dispose();
 		// The class runs in edit mode, where Destroy is not allowed, hence DestroyImmediate there.
 		if(Application.isPlaying)
@@ -153,7 +155,8 @@ public class ResourceInfo{
 		switch(type){
 			case EResourceType.atlas:
 				UIAtlas atlas=(UIAtlas)recource;
-				Resources.UnloadAsset(atlas.spriteMaterial.mainTexture);
+				// Null while the atlas is still loading.
+				if(atlas!=null) Resources.UnloadAsset(atlas.spriteMaterial.mainTexture);
 				recource=null;
 				break;
 			case EResourceType.texture:

@@ -46,7 +46,8 @@ public class SlotTweenScale : MonoBehaviour {
 		SlotTweenScale tween=go.AddComponent<SlotTweenScale>();
 		tween.target=go.transform;
 		tween.from=from;
-		tween.curve=SlotTweenManager.get_curve(tweenType);
+		// A type with no curve in the manager ends at once at from.
+		tween.curve=SlotTweenManager.get_curve(tweenType) ?? new AnimationCurve(new Keyframe(0, 1));
 		tween.time=0;
 		tween.start_time=Time.time;
 		return tween;

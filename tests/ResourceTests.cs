@@ -17,9 +17,9 @@ public class ResourceTests
         AssetBundle.Supply("bundled.u3d", new[] { bundled });
         ResourcesDownloader.Download("bundled", EResourceType.texture, (sender, e) => got.Add(sender));
         ResourcesDownloader.Download("bundled", EResourceType.texture, (sender, e) => got.Add(sender));
-        Assert.Equal(new object[] { null }, got);
+        Assert.Empty(got);
         Engine.Step(1 / 30f);
-        Assert.Equal(new object[] { null, bundled, bundled }, got);
+        Assert.Equal(new object[] { bundled, bundled }, got);
         Assert.Same(bundled, ResourcesDownloader.GetFromCache("bundled"));
         ResourcesDownloader.Unload("bundled", EResourceType.texture);
         Assert.Null(ResourcesDownloader.GetFromCache("bundled"));
@@ -27,6 +27,11 @@ public class ResourceTests
         ResourcesDownloader.Download("absent", EResourceType.sound, null);
         Engine.Step(1 / 30f);
         Assert.Contains(Game.Log, l => l.StartsWith("Error load bundle - Couldn't open file") && l.EndsWith("absent.u3d  sound"));
+        AudioClip late = new AudioClip("absent", 1);
+        AssetBundle.Supply("absent.u3d", new[] { late });
+        ResourcesDownloader.Download("absent", EResourceType.sound, null);
+        Engine.Step(1 / 30f);
+        Assert.Same(late, ResourcesDownloader.GetFromCache("absent"));
 
         Assert.NotNull(ResourcesManager.instance.LoadPrefab("wnd_shop"));
         Assert.Equal(40f, ResourcesManager.instance.LoadSound("slot_theme").length);

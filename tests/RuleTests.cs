@@ -24,7 +24,8 @@ public class RuleTests
         Assert.Equal(30, GameData.num_of_bets_for_levelup(3));
         Assert.Equal(120f, GameData.levelup_bonus(2));
         Assert.Equal(750f, GameData.revard_for_levelup(3));
-        Assert.Equal(120f, GameData.bet_by_num_and_levelup(9, 1));
+        Assert.Equal(5f, GameData.bet_by_num_and_levelup(9, 1));
+        Assert.Equal(4f, GameData.bet_by_num_and_levelup(3, 4));
 
         float bet = 0.25f;
         List<float> bets = new List<float>();

@@ -55,6 +55,12 @@ public class SlotTests
         Assert.NotNull(slot.barabans[0].GetSpriteById(1).GetComponent<SlotTweenScale>());
         Assert.Equal(1000 - 2.25f + won, World.player.get_monets());
         Assert.Equal(string.Format("{0:0.##}", won), Game.Text("slots/win"));
+        Engine.Run(1);
+        SlotTweenManager tweens = (SlotTweenManager)Object.FindSceneObjectsOfType(typeof(SlotTweenManager))[0];
+        tweens.tweeners = new[] { tweens.tweeners[0] };
+        slot.barabans[0].AnimateSprite(1);
+        Engine.Run(0.1f);
+        Assert.Null(slot.barabans[0].GetSpriteById(1).GetComponent<SlotTweenScale>());
         Assert.Equal(2.25f, World.player.get_experience());
         Assert.Equal(99, World.player.get_extra_wild_count());
         Assert.Equal(99, World.player.get_extra_bonus_count());
