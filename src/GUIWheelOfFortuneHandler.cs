@@ -182,7 +182,7 @@ using UnityEngine;
 			wheelIsStarted = false;
 			IsActive = true;
 			
-			WheelOfFortuneData wheelOfFortuneData = new WheelOfFortuneData();
+			wheelOfFortuneData = new WheelOfFortuneData();
 		}
 		
 		void OnDestroy()

@@ -34,6 +34,7 @@ public class ResourcesManager : MonoBehaviour {
 				OnResourcesLoaded();
 			}
 		}
+		www.Dispose();
 	}
 
 	IEnumerator LoadBundleIOs() {
@@ -53,7 +54,7 @@ public class ResourcesManager : MonoBehaviour {
 				OnResourcesLoaded();
 			}
 		}
-
+		www.Dispose();
 	}
 
 	/// <summary>

@@ -12,6 +12,7 @@ public class SoundManager : MonoBehaviour {
 	internal	static bool enable_music=true;
 
 	private static string current_bg_music=string.Empty;
+	private float bg_music_volume=1;
 	private Dictionary<string,AudioClip> fx_cache=new Dictionary<string,AudioClip>();
 
 	private void Awake () {
@@ -185,14 +186,15 @@ public class SoundManager : MonoBehaviour {
 			return;
 		}			
 
+		bg_music_volume=volume;
 		AudioClip clip=ResourcesManager.instance.LoadSound(clip_name);
 		OnBgMusicLoaded(clip, null);
 	}
 
 	private void OnBgMusicLoaded(object sender, EventArgs e){
 		if(sender!=null && sender is AudioClip){
-			// Volume comes from the current screen, not from the value passed to PlayBgMusic.
-			audioSourceMusic.volume=ScreenManager.get_current_screen().GetBackGroungVolume();
+			// Volume is the value passed to PlayBgMusic.
+			audioSourceMusic.volume=bg_music_volume;
 			audioSourceMusic.loop=true;
 			audioSourceMusic.clip=(AudioClip)sender;
 			audioSourceMusic.Play();

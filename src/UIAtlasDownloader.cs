@@ -52,7 +52,7 @@ public class UIAtlasDownloader : MonoBehaviour {
 		UIAtlas atlas=gameObject.GetComponent<UIAtlas>();
 		if(atlas!=null){
 			string res_name=atlas_name;
-			atlas.spriteMaterial.mainTexture=null;
+			if(atlas.spriteMaterial!=null) atlas.spriteMaterial.mainTexture=null;
 			atlas.spriteMaterial=null;
 			atlas=null;
 			ResourcesDownloader.Unload(res_name, EResourceType.atlas);

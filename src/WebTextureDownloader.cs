@@ -26,9 +26,11 @@ public class WebTextureDownloader : MonoBehaviour {
 	IEnumerator StartDownloadImg(string img, EventHandler callback) {
 		var w = new WWW(img);
 		yield return w;
-		if(w.error == null && w.texture != null) {
+		// Read once: each read of w.texture makes a new texture.
+		Texture2D texture=w.error == null ? w.texture : null;
+		if(texture != null) {
 			if(callback!=null){
-				callback(w.texture, null);
+				callback(texture, null);
 			}
 		} 
 		else {
