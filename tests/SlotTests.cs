@@ -56,7 +56,7 @@ public class SlotTests
         Assert.Equal(1000 - 2.25f + won, World.player.get_monets());
         Assert.Equal(string.Format("{0:0.##}", won), Game.Text("slots/win"));
         Engine.Run(1);
-        SlotTweenManager tweens = (SlotTweenManager)Object.FindSceneObjectsOfType(typeof(SlotTweenManager))[0];
+        SlotTweenManager tweens = Game.Get<SlotTweenManager>("Game");
         tweens.tweeners = new[] { tweens.tweeners[0] };
         slot.barabans[0].AnimateSprite(1);
         Engine.Run(0.1f);
