@@ -100,7 +100,7 @@ public class GameData
 
     public static float max_bet(int level)
     {
-        return ((float)level) * 5.0f;
+        return level * 5.0f;
     }
 
     public static float levelup_bonus(int level)
@@ -110,19 +110,19 @@ public class GameData
 
     public static float min_bet(int level)
     {
-        return ((float)level) / 4.0f;
+        return level / 4.0f;
     }
 	
 	public static float revard_for_levelup(int level)
 	{
-		return ((float)level) * 250.0f;
+		return level * 250.0f;
 	}
 
 	public static float experience_for_levelup(int level)
 	{
 		// Experience needed for a level is 10 × level × max bet × max lines, as in level 2 giving
 		// 10 × 2 × 10 × 12 = 2400.
-		return (float)(((float)(10) * level) * max_bet(level) * max_lines(level));
+		return 10f * level * max_bet(level) * max_lines(level);
 	}
 	
 	public static float experience_on_level(int level)
@@ -130,7 +130,7 @@ public class GameData
 		float total = 0.0f;
 		for (int i = 1; i < level; ++i)
 		{
-			total += (float)(((float)(10) * i) * max_bet(i) * max_lines(i));
+			total += 10f * i * max_bet(i) * max_lines(i);
 		}
 		return total;
 	}
@@ -159,7 +159,7 @@ public class GameData
         if (cur_step_pos == 6 || bet >= max_bet(level)) cur_step_pos = 0;
         // A bet that matches no step jumps to max bet.
         if (cur_step_pos == -1) return max_bet(level);
-        else return min_bet(level) * m_bet_steps[cur_step_pos + 1] * 1.0f;
+        else return min_bet(level) * m_bet_steps[cur_step_pos + 1];
     }
 
     public static int museum_bonus()

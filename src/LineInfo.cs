@@ -29,7 +29,7 @@ public class LineInfo
             lineColor = new Color32((byte)color_arr[0],
                                     (byte)color_arr[1],
                                     (byte)color_arr[2],
-                                    (byte)255);
+                                    255);
         }
     }
 
