@@ -71,7 +71,7 @@ using UnityEngine;
 		{
 			_BoxCollider = gameObject.transform.GetComponent<BoxCollider>();
 			_BoxCollider.isTrigger = false;
-			angl = (float) transform.localEulerAngles.z;
+			angl = transform.localEulerAngles.z;
 		}
 		[System.Reflection.ObfuscationAttribute(Exclude = true)]
 		private void OnDrag(Vector2 delta)
@@ -156,22 +156,22 @@ using UnityEngine;
 			if(m_ext_win == WheelWinExt.discount)
 			{
 				// 1..3 times 50 gives 50, 100 or 150. Otherwise the magic box amount stays 10.
-				extAmount = (int)(UnityEngine.Random.Range(1,4) * 50);
+				extAmount = UnityEngine.Random.Range(1,4) * 50;
 			}
 			win_dic.Add (WheelWin.magic_box, extAmount);
 
 			float coins = World.player.get_bonus_coins();
 			// 0, 1 or 2 picks a 0.5, 1 or 2 multiplier with equal chance.
 			int value = UnityEngine.Random.Range(0, 3);
-			float startVal = 1.0f;
+			float multiplier = 1.0f;
 			
 			if(value == 0)
-				startVal = 0.5f;
+				multiplier = 0.5f;
 			if(value == 2)
-				startVal = 2.0f;
+				multiplier = 2.0f;
 			
 			// The cast truncates, so 125 bonus coins at 0.5 gives 62.
-			win_dic.Add (WheelWin.treasury, (int)(coins * startVal));
+			win_dic.Add (WheelWin.treasury, (int)(coins * multiplier));
 
 			m_WinMngr.Init(win_dic, m_ext_win);
 		}
@@ -219,8 +219,8 @@ using UnityEngine;
 			// 910. This ties WheelWin integer values to the sector order on the wheel.
 			randOffset = 720.0f + ((int)rez) * 60.0f + randOffset;
 			
-			TweenValue t = TweenValue.Begin (this.gameObject, 3.0f, randOffset );
-			t.duration = 3.0f;
+			TweenValue t = TweenValue.Begin (this.gameObject, maxTime, randOffset );
+			t.duration = maxTime;
 			t.from = currentAngle;
 			t.method = UITweener.Method.EaseOut;
 			t.target = transform;
