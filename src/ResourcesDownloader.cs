@@ -47,16 +47,13 @@ public class ResourcesDownloader : MonoBehaviour {
 		if(resInfo==null) return;
 
 
-		//DownloadFromResources
 		DownloadFromResources(resInfo);
 		// A static method cannot start a coroutine, so a temporary GameObject hosts the bundle
 		// download and destroys itself when done.
 		if(resInfo.recource==null)
 		{
-			GameObject go;
-			ResourcesDownloader downloader;
-			go=new GameObject(res_name + "Res Downloader");
-			downloader=go.AddComponent<ResourcesDownloader>();
+			GameObject go=new GameObject(res_name + "Res Downloader");
+			ResourcesDownloader downloader=go.AddComponent<ResourcesDownloader>();
 			downloader.StartDownload(resInfo);
 		}
 	}

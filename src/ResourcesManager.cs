@@ -62,14 +62,12 @@ public class ResourcesManager : MonoBehaviour {
 	/// </summary>
 	public GameObject LoadPrefab(string name){
 		if(bundle==null) return null;
-		GameObject obj=bundle.Load(name, typeof(GameObject)) as GameObject;
-		return obj;
+		return bundle.Load(name, typeof(GameObject)) as GameObject;
 	}
 
 	public AudioClip LoadSound(string name){
 		if(bundle==null) return null;
-		AudioClip clip=bundle.Load(name, typeof(AudioClip)) as AudioClip;
-		return clip;
+		return bundle.Load(name, typeof(AudioClip)) as AudioClip;
 	}
 
 	public static Action OnResourcesLoaded;

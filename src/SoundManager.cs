@@ -29,8 +29,8 @@ public class SoundManager : MonoBehaviour {
 		audioSourceLongFX=gameObject.AddComponent<AudioSource>();
 
 		// A default of 1 means both are on at first run.
-		enable_music = PlayerPrefs.GetInt("ENABLE_MUSIC", 1) == 1 ? true : false;
-		enable_sound = PlayerPrefs.GetInt("ENABLE_SOUND", 1) == 1 ? true : false;
+		enable_music = PlayerPrefs.GetInt("ENABLE_MUSIC", 1) == 1;
+		enable_sound = PlayerPrefs.GetInt("ENABLE_SOUND", 1) == 1;
 
 	}
 
@@ -64,8 +64,7 @@ public class SoundManager : MonoBehaviour {
 	private static SoundManager get_instance(){
 
 		if(instance==null){
-			GameObject go;
-			go=new GameObject("SoundManager");
+			GameObject go=new GameObject("SoundManager");
 			instance=go.AddComponent<SoundManager>();
 		}
 		
@@ -99,19 +98,18 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public static void PlayBgMusic(string clipName, float volume){
-		string newClipName=clipName;
-		if(newClipName==string.Empty){
+		if(clipName==string.Empty){
 			StopBgMusic();
 		}
-		else if(current_bg_music==newClipName && get_instance().audioSourceMusic.isPlaying){
+		else if(current_bg_music==clipName && get_instance().audioSourceMusic.isPlaying){
 			get_instance().audioSourceMusic.volume=volume;
 		}
 		else{
 			// Releases the previous track's name from the ResourcesDownloader cache before
 			// switching.
 			ResourcesDownloader.Unload(current_bg_music, EResourceType.sound);
-			current_bg_music=newClipName;
-			get_instance().play_bg_music(newClipName, volume);
+			current_bg_music=clipName;
+			get_instance().play_bg_music(clipName, volume);
 		}
 	}
 

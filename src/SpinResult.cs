@@ -65,8 +65,7 @@ public class SpinResult
         {
             for (int j = 0; j < result_table[i].Length; j++)
             {
-                EExtraMarkType extraMarkTypeCheck = result_table[i][j].markType;
-                if (extraMarkTypeCheck == markType)
+                if (result_table[i][j].markType == markType)
                 {
                     result.Add(controller.barabans[i].GetSpriteById(j));
                 }

@@ -12,8 +12,7 @@ public class UIAtlasDownloader : MonoBehaviour {
 	/// An empty atlas_name returns from Download without calling OnDownload.
 	/// </summary>
 	private void Awake () {
-		string atlasName=atlas_name;
-		ResourcesDownloader.Download(atlasName, EResourceType.atlas, OnDownload);
+		ResourcesDownloader.Download(atlas_name, EResourceType.atlas, OnDownload);
 	}
 
 	/// <summary>
@@ -51,11 +50,10 @@ public class UIAtlasDownloader : MonoBehaviour {
 	private void OnDestroy(){
 		UIAtlas atlas=gameObject.GetComponent<UIAtlas>();
 		if(atlas!=null){
-			string res_name=atlas_name;
 			if(atlas.spriteMaterial!=null) atlas.spriteMaterial.mainTexture=null;
 			atlas.spriteMaterial=null;
 			atlas=null;
-			ResourcesDownloader.Unload(res_name, EResourceType.atlas);
+			ResourcesDownloader.Unload(atlas_name, EResourceType.atlas);
 		}
 	}
 }
