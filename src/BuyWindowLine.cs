@@ -105,13 +105,13 @@ public class BuyWindowLine : MonoBehaviour
         spriteBg.transform.localScale  = new Vector3(1000, 60, 1);
         spriteBg.transform.localPosition = new Vector3(-34, 0, 0);
         
-        UISprite btn = NGUITools.AddWidget<UISprite>(gameObject);
-        btn.transform.localPosition = new Vector3(-548, 10, 0);
+        UISprite star = NGUITools.AddWidget<UISprite>(gameObject);
+        star.transform.localPosition = new Vector3(-548, 10, 0);
 
-        btn.depth = 3;
-        btn.atlas = spriteCoin.atlas;
-        btn.spriteName = "star_v";
-        btn.MakePixelPerfect();
+        star.depth = 3;
+        star.atlas = spriteCoin.atlas;
+        star.spriteName = "star_v";
+        star.MakePixelPerfect();
 
         UILabel label1 = NGUITools.AddWidget<UILabel>(gameObject);
         label1.transform.localPosition = new Vector3(-510, 12, 0);
@@ -136,13 +136,13 @@ public class BuyWindowLine : MonoBehaviour
         spriteBg.transform.localScale = new Vector3(1000, 60, 1);
         spriteBg.transform.localPosition = new Vector3(-34, 0, 0);
 
-        UISprite btn = NGUITools.AddWidget<UISprite>(gameObject);
-        btn.transform.localPosition = new Vector3(-548, 10, 0);
+        UISprite star = NGUITools.AddWidget<UISprite>(gameObject);
+        star.transform.localPosition = new Vector3(-548, 10, 0);
 
-        btn.depth = 3;
-        btn.atlas = spriteCoin.atlas;
-        btn.spriteName = "star_v";
-        btn.MakePixelPerfect();
+        star.depth = 3;
+        star.atlas = spriteCoin.atlas;
+        star.spriteName = "star_v";
+        star.MakePixelPerfect();
 
         UILabel label1 = NGUITools.AddWidget<UILabel>(gameObject);
         label1.transform.localPosition = new Vector3(-510, 12, 0);

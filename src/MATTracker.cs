@@ -28,18 +28,18 @@ public class MATTracker : MonoBehaviour {
 
 	public void TrackPurchase(string itemName)
 	{
-		MATItem item1 = new MATItem();
-		item1.name = itemName;
-		item1.quantity = 1;
-		item1.unitPrice = World.priceManager.GetCostBySku (itemName);
-		item1.revenue = item1.unitPrice;
+		MATItem item = new MATItem();
+		item.name = itemName;
+		item.quantity = 1;
+		item.unitPrice = World.priceManager.GetCostBySku (itemName);
+		item.revenue = item.unitPrice;
 		
 		// The paying flag is set before the purchase is measured, so this event already carries
 		// it.
 		MATBinding.SetPayingUser(true);
 		// One item at quantity 1, so revenue equals unitPrice. The event is always in USD, with no
 		// reference id or receipt.
-		MATBinding.MeasureActionWithEventItems("purchase", new MATItem[]{item1}, 1, string.Empty, item1.revenue, "USD", 0, null, null);
+		MATBinding.MeasureActionWithEventItems("purchase", new MATItem[]{item}, 1, string.Empty, item.revenue, "USD", 0, null, null);
 	}
 
 	public void TrackLevel(int level)

@@ -20,12 +20,12 @@ public class ReplaceInfo
 
 
 
-        JSON[] js_repalses = json.ToArray<JSON>("barabans");
+        JSON[] js_replaces = json.ToArray<JSON>("barabans");
 
-        for (int i = 0; i < js_repalses.Length; i++)
+        for (int i = 0; i < js_replaces.Length; i++)
         {
-            int baraban_id = js_repalses[i].ToInt("baraban_id");
-            int[] marks = js_repalses[i].ToArray<int>("marks");
+            int baraban_id = js_replaces[i].ToInt("baraban_id");
+            int[] marks = js_replaces[i].ToArray<int>("marks");
 
             BarabanReplaceInfo barabanReplaceInfo = new BarabanReplaceInfo();
             for (int j = 0; j < marks.Length; j++)

@@ -12,14 +12,14 @@ public class UITextureDownloader : MonoBehaviour {
 	/// Remembers the name actually requested, so OnDestroy releases that one even if texture_name
 	/// changes later.
 	/// </summary>
-	string fool_name=string.Empty;
+	string requested_name=string.Empty;
 	public bool 	unload_on_destroy=true;
 
 	void Awake () {
 		if(texture_name!=string.Empty)
 		{
-			fool_name=texture_name;
-			ResourcesDownloader.Download(fool_name, EResourceType.texture, OnDownload);
+			requested_name=texture_name;
+			ResourcesDownloader.Download(requested_name, EResourceType.texture, OnDownload);
 		}
 	}
 
@@ -51,7 +51,7 @@ public class UITextureDownloader : MonoBehaviour {
 			DestroyImmediate(texture.material);
 		}
 		if(unload_on_destroy){
-			ResourcesDownloader.Unload(fool_name, EResourceType.texture);
+			ResourcesDownloader.Unload(requested_name, EResourceType.texture);
 		}
 	}
 }
