@@ -150,8 +150,8 @@ using UnityEngine;
 			win_dic.Add(WheelWin.crystals, 10 );
 
 			// Integer Random.Range excludes the upper bound, giving 0..99. So 70 of 100 draws give
-			// value 2 and the rest give 1.
-			m_ext_win = (WheelWinExt)(UnityEngine.Random.Range(0, 100) < 70?2:1);
+			// extra_pack and the rest give discount.
+			m_ext_win = UnityEngine.Random.Range(0, 100) < 70?WheelWinExt.extra_pack:WheelWinExt.discount;
 			int extAmount = 10;
 			if(m_ext_win == WheelWinExt.discount)
 			{
